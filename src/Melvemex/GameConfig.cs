@@ -220,7 +220,8 @@ public struct GameConfig {
 		NONE,
 		WIDTH,
 		HEIGHT,
-		WIDTH_HEIGHT
+		WIDTH_HEIGHT,
+		DEFAULT
 	}
 
 	// Json String Factories
