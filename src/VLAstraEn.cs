@@ -74,7 +74,7 @@ public class VLAstraEn : VLSiteData
     public bool isCheckSupportModelsFlag { get { return true; } }
 
     // くるくるマーク表示
-    public bool isQualityReviewFlag { get { return false; } }
+    public override bool isQualityReviewFlag { get { return false; } }
 
     // 課金金額テキストフォントカラー
     public Color PriceTextColor { get { return new Color(1f, 1f, 1f, 1f); } }

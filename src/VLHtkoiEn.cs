@@ -77,7 +77,7 @@ public class VLHtkoiEn : VLSiteData
     public bool isCheckSupportModelsFlag { get { return true; } }
 
     // くるくるマーク表示
-    public bool isQualityReviewFlag { get { return true; } }
+    public override bool isQualityReviewFlag { get { return true; } }
 
     // 課金金額テキストフォントカラー
     public Color PriceTextColor { get { return new Color(1f, 1f, 1f, 1f); } }
