@@ -1,0 +1,6 @@
+namespace Calbezo4b {
+	public enum DirectionType {
+		HORIZONTAL,
+		VERTICAL
+	}
+}

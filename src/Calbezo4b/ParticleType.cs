@@ -1,0 +1,10 @@
+namespace Calbezo4b {
+	public enum ParticleType {
+		NONE,
+		DROP,
+		SMOKE,
+		RAIN,
+		FIRE,
+		SPARK
+	}
+}

@@ -1,0 +1,6 @@
+namespace Calbezo4b {
+	public enum TinyFarType {
+		BACK,
+		FRONT
+	}
+}
