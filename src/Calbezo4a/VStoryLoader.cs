@@ -233,6 +233,7 @@ namespace Calbezo4a
 		/// </summary>
 		public bool Load (VStory story)
 		{
+			this.Resources = story.Resources;
 			// `最初`に game の情報を作成する。
 			var game = this.AppendChildElement (this.Xml, "game", null);
 			this.AppendChildElement (game, "game_id", story.GameId.ToString());
