@@ -55,6 +55,7 @@ public class TextureManager
 		if( !_Sources.TryGetValue(name, out bytes) ) { return null; }
 		texture = new Texture2D(2, 2);
 		texture.LoadImage(bytes);
+		texture.name = name;
 		_Textures[name] = texture;
 		return texture;
 	}

@@ -13,8 +13,6 @@ public class VLDirectory
 	public static readonly VLDirectory SrcGstory = new VLDirectory("dl/gstory/");
 	public static readonly VLDirectory SrcDl = new VLDirectory("dl/");
 
-	private static string _ServerUrl;
-
 	private string _Path;
 
 	private VLDirectory(string path)
@@ -26,11 +24,8 @@ public class VLDirectory
 	{
 		get
 		{
-			if (_ServerUrl == null)
-			{
-				_ServerUrl = (Resources.Load(SERVER_URL_SETTING) as TextAsset).text.Trim();
-			}
-			return _ServerUrl + VLSiteData.Site.Domain + "/" + _Path;
+			string serverUrl = (Resources.Load(SERVER_URL_SETTING) as TextAsset).text.Trim();
+			return serverUrl + VLSiteData.Site.Domain + "/" + _Path;
 		}
 	}
 }
