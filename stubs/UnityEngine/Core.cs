@@ -256,8 +256,6 @@ namespace UnityEngine
 			System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
 		}
 
-		public static int FrameCount { get; private set; }
-
 		/// <summary>Destroys every object of the scene and stops its routines, as a scene unload.</summary>
 		public static void Reset()
 		{
@@ -304,7 +302,6 @@ namespace UnityEngine
 			}
 			GUI.EndFrame();
 			Time.time += Time.deltaTime;
-			FrameCount++;
 		}
 
 		public static void Run(int frames)

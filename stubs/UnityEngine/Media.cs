@@ -33,9 +33,7 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite(); }
 	}
 
 	public class Font : Object { }
@@ -60,8 +58,7 @@ namespace UnityEngine
 		public float emissionRate { get; set; }
 		public float gravityModifier { get; set; }
 		public float startSize { get; set; }
-		public int ClearCount { get; private set; }
-		public void Clear() { ClearCount++; }
+		public void Clear() { }
 	}
 
 	public class GUITexture : Behaviour
@@ -115,7 +112,6 @@ namespace UnityEngine
 		public string url { get; private set; }
 		public byte[] bytes { get; private set; }
 		public string error { get; private set; }
-		public bool isDone { get { return true; } }
 		public string text { get { return bytes == null ? null : System.Text.Encoding.UTF8.GetString(bytes); } }
 
 		public WWW(string url)

@@ -19,8 +19,7 @@ namespace UnityEngine
 		public static string temporaryCachePath = Path.Combine(Path.GetTempPath(), "game-cache");
 		public static string identifier = "com.example.app";
 		public static int targetFrameRate;
-		public static bool HasQuit { get; private set; }
-		public static void Quit() { HasQuit = true; }
+		public static void Quit() { }
 	}
 
 	public static class Time
@@ -31,10 +30,24 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		/// <summary>Where the engine log goes; the host decides, nothing by default.</summary>
-		public static TextWriter Output = TextWriter.Null;
-		public static void Log(object message) { lock (Output) Output.WriteLine(message); }
-		public static void LogError(object message) { lock (Output) Output.WriteLine("ERROR " + message); }
+		private static TextWriter _Output;
+
+		/// <summary>The engine log: Player.log in the persistent data folder, as on a device.</summary>
+		private static void Write(string line)
+		{
+			lock (typeof(Debug))
+			{
+				if (_Output == null)
+				{
+					Directory.CreateDirectory(Application.persistentDataPath);
+					_Output = new StreamWriter(Path.Combine(Application.persistentDataPath, "Player.log"), true) { AutoFlush = true };
+				}
+				_Output.WriteLine(line);
+			}
+		}
+
+		public static void Log(object message) { Write("" + message); }
+		public static void LogError(object message) { Write("ERROR " + message); }
 	}
 
 	public static class PlayerPrefs
@@ -47,13 +60,8 @@ namespace UnityEngine
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
-		public static bool HasKey(string key) { lock (_Values) return _Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { lock (_Values) _Values.Remove(key); }
 		public static void DeleteAll() { lock (_Values) _Values.Clear(); }
-		public static void Save() { }
 
 		private static T Get<T>(string key, T defaultValue)
 		{
