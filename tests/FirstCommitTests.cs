@@ -83,7 +83,7 @@ public class FirstCommitTests
 		Assert.False (story.Sheets [1].Texts [1].IsEnd);
 		var selector = story.Sheets [1].Selector;
 		Assert.Equal (1, selector.BeginNo);
-		Assert.Equal (new[] { "Go:2:5", "Stay:3:0" }, selector.Choices.Select (c => c.Text + ":" + c.NextTextNo + ":" + c.Point));
+		Assert.Equal (new[] { "Go:2:2:5", "Stay:3:9:0" }, selector.Choices.Select (c => c.Text + ":" + c.NextTextNo + ":" + c.NextSheetNo + ":" + c.Point));
 		Assert.Equal (png, story.Resources ["絵.png"].Data);
 		Assert.Equal ("png", story.Resources ["絵.png"].Ext);
 	}

@@ -263,6 +263,7 @@ namespace Calbezo4a
 						this.AppendChildElement (scenario, "select_" + prefix, choice.Text);
 						this.AppendChildElement (scenario, "select_" + prefix + "_point", choice.Point.ToString ());
 						this.AppendChildElement (scenario, "select_" + prefix + "_id", choice.NextTextNo.ToString ());
+						this.AppendChildElement (scenario, "select_" + prefix + "_next_no", choice.NextSheetNo.ToString ());
 					}
 				}
 				// 文章データを作成する
