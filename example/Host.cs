@@ -257,8 +257,7 @@ public class Host
 			if (texture != null)
 			{
 				Vector3 p = slot.transform.localPosition;
-				string name = string.IsNullOrEmpty(texture.name) ? texture.width + "x" + texture.height : texture.name;
-				pictures.Add(i + ": " + name + " at (" + p.x.ToString("0.00") + ", " + p.y.ToString("0.00") + ")");
+				pictures.Add(i + ": " + texture.name + " at (" + p.x.ToString("0.00") + ", " + p.y.ToString("0.00") + ")");
 			}
 		}
 		Line(lines, "pictures", string.Join("  ", pictures));

@@ -18,8 +18,6 @@ internal class NOptionDialog : MonoBehaviour{
 	//
 	private static NOptionDialog _Instance;
 	
-	private int _BoardColor;
-	
 	public GameObject NguiObject;
 	public UILabel NguiLabel;
 	
@@ -61,8 +59,7 @@ internal class NOptionDialog : MonoBehaviour{
 	
 	public void OnBoardColor(){
 		GuiCommunicator.OptionMessage option = StoryHandler.Singleton().Option;
-		_BoardColor = (_BoardColor + 1) % BOARD_COLORS.Length;
-		option.BackBoardColor = BOARD_COLORS[_BoardColor];
+		option.BackBoardColor = BOARD_COLORS[(BoardColorIndex( option ) + 1) % BOARD_COLORS.Length];
 		SendOption( option );
 	}
 	
@@ -79,7 +76,11 @@ internal class NOptionDialog : MonoBehaviour{
 	
 	private void ShowValues( GuiCommunicator.OptionMessage option ){
 		NguiLabel.text = "Text speed: " + option.CurrentSpeedValue + " characters a second\n"
-			+ "Board: " + BOARD_COLOR_NAMES[_BoardColor] + "\n"
+			+ "Board: " + BOARD_COLOR_NAMES[BoardColorIndex( option )] + "\n"
 			+ "Vibrate: " + (option.EnableVibrate ? "On" : "Off");
+	}
+	
+	private static int BoardColorIndex( GuiCommunicator.OptionMessage option ){
+		return System.Array.IndexOf( BOARD_COLORS, option.BackBoardColor );
 	}
 }

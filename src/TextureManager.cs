@@ -38,7 +38,7 @@ public class TextureManager
 	/// </summary>
 	public void Build(VStory4 story)
 	{
-		_Sources = new Dictionary<string, byte[]>(story.Resources);
+		_Sources = story.Resources;
 		_Textures.Clear();
 	}
 

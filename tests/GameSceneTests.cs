@@ -20,10 +20,7 @@ public sealed class Stage : IDisposable
 
 	public Stage()
 	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
+		int port = FreePort();
 		Put("Resources/ServerUrl.txt", "http://127.0.0.1:" + port + "/");
 		Put("Resources/Site.txt", "VLAstraEn");
 		Put("Resources/Prefabs/LoadingAnimation.prefab", "");
@@ -34,6 +31,18 @@ public sealed class Stage : IDisposable
 		Console.SetOut(TextWriter.Synchronized(ServerLog));
 		_Server = new GameServer.Server(port, Path.Combine(_Root, "content"));
 		_Server.Start();
+	}
+
+	/// <summary>
+	/// A loopback port no one listens on, for the server stand-in.
+	/// </summary>
+	public static int FreePort()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return port;
 	}
 
 	/// <summary>
