@@ -33,9 +33,15 @@ public class Host
 	{
 		{ "home", "OnHome" }, { "story", "OnStory" }, { "cancel", "OnCancel" },
 	};
+	private static readonly Dictionary<string, string> OPTION_BUTTONS = new Dictionary<string, string>
+	{
+		{ "text-speed", "OnTextSpeed" }, { "board", "OnBoardColor" }, { "vibrate", "OnVibrate" },
+	};
 
 	private int _Vibrations = Handheld.VibrateCount;
 	private string _Movie = Handheld.LastMovie;
+	private int _Reviews = VLDialog.StoreReview.ShowCount;
+	private string _Loaded;
 
 	/// <summary>
 	/// Runs one command and the frames that follow it; returns what the screen then shows, or why
@@ -61,8 +67,9 @@ public class Host
 	}
 
 	/// <summary>
-	/// Frames until the screen has settled: at once on a scene change, an open web view or the
-	/// error window, else once nothing has moved for a while and nothing is loading.
+	/// Frames until the screen has settled: at once on a scene change, an open web view, the
+	/// error window or a voice that plays, else once nothing has moved for a while and nothing is
+	/// loading. A move to QualityReview loads that scene, as Unity does, and settles there.
 	/// </summary>
 	public void Settle()
 	{
@@ -71,8 +78,13 @@ public class Host
 		for (int i = 0; i < MAX_FRAMES && quiet < QUIET_FRAMES; i++)
 		{
 			Engine.Frame();
+			if (SceneManager.GetActiveScene().name == VLScene.QualityReview.Name)
+			{
+				Scenes.BuildQualityReview();
+				_Loaded = VLScene.QualityReview.Name;
+			}
 			// The first frame may still show a window the command has just closed.
-			if (SceneManager.GetActiveScene().name != "" || (i > 0 && (WebView.Current != null || IsErrorShown())))
+			else if (SceneManager.GetActiveScene().name != "" || IsVoicePlaying() || (i > 0 && (WebView.Current != null || IsErrorShown())))
 			{
 				return;
 			}
@@ -83,11 +95,17 @@ public class Host
 	}
 
 	/// <summary>
-	/// What the screen shows now, plus the vibrations and movies since the last call.
+	/// What the screen shows now, plus the scene loaded, the vibrations, movies and store review
+	/// dialogs since the last call.
 	/// </summary>
 	public string Screen()
 	{
 		string screen = Describe();
+		if (_Loaded != null)
+		{
+			screen = "scene: loaded " + _Loaded + "\n" + screen;
+			_Loaded = null;
+		}
 		if (Handheld.VibrateCount != _Vibrations)
 		{
 			screen += "device: vibrated\n";
@@ -97,6 +115,11 @@ public class Host
 		{
 			screen += "movie: " + Handheld.LastMovie + "\n";
 			_Movie = Handheld.LastMovie;
+		}
+		if (VLDialog.StoreReview.ShowCount != _Reviews)
+		{
+			screen += "store review: asked\n";
+			_Reviews = VLDialog.StoreReview.ShowCount;
 		}
 		return screen;
 	}
@@ -127,7 +150,18 @@ public class Host
 			{
 				return "finish home|story|cancel";
 			}
-			return MenuButton("finish") ?? Send("NFinishDialog", button, null);
+			string refusal = MenuButton("finish");
+			if (refusal == null && button == "OnStory" && !GameObject.Find("button_story").GetComponent<UIButton>().enabled)
+			{
+				return "the story button is disabled";
+			}
+			return refusal ?? Send("NFinishDialog", button, null);
+		case "auto-speed":
+			return IsShown("AutoPlayMark") ? Send("NAutoPlayDialog", "OnPress", null) : "no auto-play mark on screen";
+		case "text-speed":
+		case "board":
+		case "vibrate":
+			return IsShown("OptionPanel") ? Send("NOptionDialog", OPTION_BUTTONS[words[0]], null) : "the option dialog is not open";
 		case "retry":
 		case "quit-error":
 			if (!IsErrorShown())
@@ -229,6 +263,11 @@ public class Host
 				return true;
 			}
 		}
+		return false;
+	}
+
+	private static bool IsVoicePlaying()
+	{
 		GameObject voice = GameObject.Find("voiceObject");
 		AudioSource source = voice == null ? null : voice.GetComponent<AudioSource>();
 		return source != null && source.isPlaying;

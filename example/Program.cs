@@ -8,12 +8,12 @@ using Melvemex;
 public static class Program
 {
 	private const string USAGE =
-		"usage: example Game --dlap_uid U --type T --scenario N [--return_view home|story_select|extra]\n"
+		"usage: example Game --dlap_uid U --type T --scenario N [--return_view home|story_select|extra] [--campaign_story 1]\n"
 		+ "       example QualityReview\n"
 		+ "       example StorySelectVoice --voice FILE\n"
 		+ "       example vapl FILE\n"
-		+ "commands: tap, choose N, menu, skip, auto, back, history, option, finish home|story|cancel,\n"
-		+ "          retry, quit-error, close, wait N, quit";
+		+ "commands: tap, choose N, menu, skip, auto, auto-speed, back, history, option, text-speed, board,\n"
+		+ "          vibrate, finish home|story|cancel, retry, quit-error, close, wait N, quit";
 
 	public static int Main(string[] args)
 	{
@@ -37,7 +37,8 @@ public static class Program
 		string scene = args.Length % 2 == 1 && options.Count == args.Length / 2 ? args[0] : null;
 		if (scene == "Game" && options.ContainsKey("dlap_uid") && options.ContainsKey("type") && options.ContainsKey("scenario"))
 		{
-			string returnView;
+			string returnView, campaign;
+			VLScriptPrefs.CampaignStoryFlag = options.TryGetValue("campaign_story", out campaign) && campaign == "1";
 			Scenes.BuildGame(options["dlap_uid"], options["type"], options["scenario"],
 				options.TryGetValue("return_view", out returnView) ? returnView : "home");
 		}

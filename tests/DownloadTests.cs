@@ -8,7 +8,7 @@ using Melvemex;
 using Xunit;
 
 /// <summary>
-/// StoryDownload, MovieDownload and the clients beneath them against the server stand-in, run
+/// StoryDownload and the clients beneath them against the server stand-in, run
 /// in-process on a free loopback port over content written to a temp folder.
 /// </summary>
 public class DownloadTests : IDisposable
@@ -157,25 +157,6 @@ public class DownloadTests : IDisposable
 
 		download.DeleteCaches();
 		Assert.Equal(new[] { "op.mp4" }, Directory.GetFiles(_Cache).Select(Path.GetFileName));
-	}
-
-	[Fact]
-	public void MovieDownload_GivesNullWhileFetching_ThenTheCachedPath()
-	{
-		File.WriteAllBytes(ContentPath("1/movie/op.mp4"), new byte[] { 9 });
-		GameConfig config = _Config;
-		config.TempDir = _Cache;
-		MovieDownload movies = new MovieDownload();
-		movies.SetConfig(config);
-
-		Assert.Null(movies.GetPath("op.mp4"));
-		string path = null;
-		for (int i = 0; i < 100 && path == null; i++)
-		{
-			Thread.Sleep(50);
-			path = movies.GetPath("op.mp4");
-		}
-		Assert.Equal(new byte[] { 9 }, File.ReadAllBytes(path));
 	}
 
 	[Fact]

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -22,7 +23,7 @@ public sealed class Stage : IDisposable
 	{
 		int port = FreePort();
 		Put("Resources/ServerUrl.txt", "http://127.0.0.1:" + port + "/");
-		Put("Resources/Site.txt", "VLAstraEn");
+		Site("VLAstraEn");
 		Put("Resources/Prefabs/LoadingAnimation.prefab", "");
 		Resources.Root = Path.Combine(_Root, "Resources");
 		Application.persistentDataPath = Path.Combine(_Root, "data");
@@ -46,11 +47,25 @@ public sealed class Stage : IDisposable
 	}
 
 	/// <summary>
+	/// The Site setting, read afresh at its next use, as it is again after the stage.
+	/// </summary>
+	public void Site(string name)
+	{
+		Put("Resources/Site.txt", name);
+		ForgetSite();
+	}
+
+	private static void ForgetSite()
+	{
+		typeof(VLSiteData).GetField("_Site", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+	}
+
+	/// <summary>
 	/// A file of the site's content, by its path under the site's folder.
 	/// </summary>
-	public void Write(string path, string text)
+	public void Write(string path, string text, string site = "astra")
 	{
-		Put("content/astra/" + path, text);
+		Put("content/" + site + "/" + path, text);
 	}
 
 	public void Write(string path, byte[] bytes)
@@ -72,6 +87,7 @@ public sealed class Stage : IDisposable
 		_Server.Stop();
 		Console.SetOut(_Console);
 		Resources.Root = _Resources;
+		ForgetSite();
 		Directory.Delete(_Root, true);
 	}
 }
@@ -93,6 +109,8 @@ public class GameSceneTests : IDisposable
 		+ "{'number':2,'next':0,'units':[{'article':'block','units':[{'article':'text','text':'Left path'}]}]},"
 		+ "{'number':3,'next':0,'units':[{'article':'block','units':[{'article':'text','text':'Right path'}]}]}]";
 
+	private const string CHAPTER2 = "[{\"number\":1,\"next\":0,\"units\":[{\"article\":\"block\",\"units\":[{\"article\":\"text\",\"text\":\"Last\"}]}]}]";
+
 	private Stage _Stage = new Stage();
 	private Host _Host = new Host();
 
@@ -101,8 +119,7 @@ public class GameSceneTests : IDisposable
 		_Stage.Write("dl/gstory/1/script/1/script.json", CHAPTER1.Replace('\'', '"'));
 		_Stage.Write("dl/gstory/1/script/1/bg.png", Png(1280, 720));
 		_Stage.Write("dl/gstory/1/script/1/ch.png", Png(400, 600));
-		_Stage.Write("dl/gstory/1/script/2/script.json",
-			"[{\"number\":1,\"next\":0,\"units\":[{\"article\":\"block\",\"units\":[{\"article\":\"text\",\"text\":\"Last\"}]}]}]");
+		_Stage.Write("dl/gstory/1/script/2/script.json", CHAPTER2);
 	}
 
 	public void Dispose()
@@ -193,7 +210,7 @@ public class GameSceneTests : IDisposable
 	}
 
 	[Fact]
-	public void PopupOneHoldsTheNextChapterUntilTheWebViewCloses()
+	public void LoadPlaysTheChapterTheAppsJsonNames_AfterItsPopupCloses()
 	{
 		// No chapter chosen yet: the story comes with the JSON the app hands to Load.
 		Scenes.BuildGame("u1", "1", "", "home");
@@ -205,5 +222,69 @@ public class GameSceneTests : IDisposable
 		Assert.Contains("(popup)", screen);
 		Assert.DoesNotContain("text:", screen);
 		Assert.Contains("text: Last", _Host.Do("close"));
+	}
+
+	[Fact]
+	public void AMovieNotYetCachedPlaysOnItsStep_OneTheServerLacksPlaysNothing()
+	{
+		_Stage.Write("dl/gstory/1/script/3/script.json", ("[{'number':1,'next':0,'units':["
+			+ "{'article':'block','units':[{'article':'movie','name':'op.mp4'},{'article':'text','text':'A'}]},"
+			+ "{'article':'block','units':[{'article':'movie','name':'none.mp4'},{'article':'text','text':'B'}]}]}]").Replace('\'', '"'));
+		_Stage.Write("dl/gstory/1/movie/op.mp4", new byte[] { 9 });
+		Assert.Contains("movie: ", Start("3", "home"));
+		Assert.Equal(new byte[] { 9 }, File.ReadAllBytes(Handheld.LastMovie));
+		string screen = _Host.Do("tap");
+		Assert.Contains("text: B", screen);
+		Assert.DoesNotContain("movie:", screen);
+	}
+
+	// Plays chapter 1 through its left path to its end; returns the screen then.
+	private string PlayChapter1()
+	{
+		Start("1", "home");
+		foreach (string command in new[] { "tap", "tap", "tap", "choose 1" })
+		{
+			_Host.Do(command);
+		}
+		return _Host.Do("tap");
+	}
+
+	[Fact]
+	public void ChapterEndFollowsTheServersFlags()
+	{
+		// popup type 1: the read-more popup holds the next chapter; the plain clear asks for the
+		// store review, once.
+		_Stage.Write("dl/gstory/1/script/1/play_check.json", "{\"popup_dialog_type\":\"1\"}");
+		string screen = PlayChapter1();
+		Assert.Contains("appli_read_more.cgi?dlap_uid=u1", screen);
+		Assert.Contains("(popup)", screen);
+		Assert.DoesNotContain("text:", screen);
+		Assert.Contains("text: Last", _Host.Do("close"));
+		Assert.Contains("store review: asked", _Host.Do("tap"));
+
+		// the secret, then the love dialog open the next chapter
+		_Stage.Write("dl/gstory/1/script/1/play_check.json", "{\"clear_dialog_type\":\"2\",\"secret_dialog_type\":\"1\",\"score\":\"40\",\"branch_score\":\"50\"}");
+		Assert.Contains("secret: clear_2, secret_1", PlayChapter1());
+		Assert.Contains("love: 40/50", _Host.Do("tap"));
+		Assert.Contains("text: Last", _Host.Do("tap"));
+		screen = _Host.Do("tap");
+		Assert.Contains("scene: moved to Home", screen);
+		Assert.DoesNotContain("store review", screen);
+
+		// an ending movie
+		_Stage.Write("dl/gstory/1/script/2/play_check.json", "{\"movie_file_name\":\"end.mp4\"}");
+		Start("2", "home");
+		Assert.Contains("scene: moved to EndMovie", _Host.Do("tap"));
+		Assert.EndsWith("/astra/dl/gstory/1/movie/end.mp4", VLScriptPrefs.MovieFileName);
+
+		// the quality review of a site that has it, in the scene the clear loads, then the return view
+		_Stage.Site("VLHtkoiEn");
+		_Stage.Write("dl/gstory/1/script/2/script.json", CHAPTER2, "htkoi");
+		_Stage.Write("dl/gstory/1/script/2/play_check.json", "{\"clear_flag\":\"1\",\"quality_review_check_flag\":\"1\"}", "htkoi");
+		Start("2", "home");
+		screen = _Host.Do("tap");
+		Assert.Contains("scene: loaded QualityReview", screen);
+		Assert.Contains("appli_quality_review.cgi?dlap_uid=u1&gstory_type_id=1&scenario_id=2 (full screen)", screen);
+		Assert.Contains("scene: moved to Home", _Host.Do("close"));
 	}
 }

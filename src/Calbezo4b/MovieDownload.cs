@@ -1,12 +1,10 @@
 using System.IO;
-using System.Threading;
 using Melvemex;
 
 namespace Calbezo4b
 {
 	/// <summary>
-	/// Finds story movies in the cache directory of the config and fetches missing ones in the
-	/// background.
+	/// Finds story movies in the cache directory of the config and fetches missing ones.
 	/// </summary>
 	public class MovieDownload
 	{
@@ -18,25 +16,25 @@ namespace Calbezo4b
 		public void SetConfig(GameConfig config){ _Config.Merge(config); }
 
 		/// <summary>
-		/// The cached movie's path; otherwise null, and a download from SrcBaseUrl +
-		/// "dl/gstory/{type}/movie/{name}" starts unless one is running. Null too without a name or
-		/// a cache directory.
+		/// The cached movie's path. A movie missing from the cache is downloaded first, from
+		/// SrcBaseUrl + "dl/gstory/{type}/movie/{name}", so that the step that asks for it plays it.
+		/// Null when the download fails or another one of it is still running, and without a name
+		/// or a cache directory.
 		/// </summary>
 		public string GetPath(string name)
 		{
 			if(string.IsNullOrEmpty(name) || string.IsNullOrEmpty(_Config.TempDir)){ return null; }
 
 			CachingApiClient cachingApi = CachingApiClient.Factory(_Config.TempDir);
-			CachingApiClient.CacheStatus status = cachingApi.GetStatus(name);
-			if(status == CachingApiClient.CacheStatus.Ready)
-			{
-				return Path.Combine(_Config.TempDir, name);
-			}
-			if(status == CachingApiClient.CacheStatus.None)
+			if(cachingApi.GetStatus(name) == CachingApiClient.CacheStatus.None)
 			{
 				string url = _Config.SrcBaseUrl + string.Format("dl/gstory/{0}/movie/{1}", _Config.GstoryTypeId, name);
-				Log.Singleton().Info = "MovieDownload.GetPath()[start]: " + url;
-				new Thread( () => { cachingApi.RequestSync(url); } ).Start();
+				Log.Singleton().Info = "MovieDownload.GetPath()[download]: " + url;
+				cachingApi.RequestSync(url);
+			}
+			if(cachingApi.GetStatus(name) == CachingApiClient.CacheStatus.Ready)
+			{
+				return Path.Combine(_Config.TempDir, name);
 			}
 			return null;
 		}

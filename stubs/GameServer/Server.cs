@@ -1,11 +1,13 @@
 // Stands in for the game's server: serves the content folder's files by URL path, zips a story
 // folder ".../script/N/" on request as ".../script/N.bytes", and answers the game's CGIs under any
-// site prefix. Listens on 127.0.0.1 only and prints one line per request.
+// site prefix; the play check's answer takes the keys of the chapter folder's play_check.json.
+// Listens on 127.0.0.1 only and prints one line per request.
 using System;
 using System.IO;
 using System.Net;
 using System.Text;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 using System.Threading;
 using ICSharpCode.SharpZipLib.Zip;
 
@@ -145,6 +147,7 @@ namespace GameServer
 					answer = next != null
 						? "{\"next_gstory_type_id\":" + JsonSerializer.Serialize(type) + ",\"next_scenario_id\":" + JsonSerializer.Serialize(next) + "}"
 						: "{\"clear_flag\":\"1\"}";
+					answer = WithPlayCheckFile(answer, Path.Combine(_ContentDir, site.TrimStart('/'), "dl/gstory", type ?? "", "script", GetString(root, "scenario_id") ?? "", "play_check.json"));
 					break;
 				case "appli_get_follow_scenario.cgi":
 					answer = next != null ? "{\"following_next_scenario_id\":{\"1\":" + JsonSerializer.Serialize(next) + "}}" : "{}";
@@ -178,6 +181,21 @@ namespace GameServer
 				return next;
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// The answer with the keys of the chapter's play_check.json, when there is one, set over
+		/// its own.
+		/// </summary>
+		private static string WithPlayCheckFile(string answer, string file)
+		{
+			if(!File.Exists(file)){ return answer; }
+			JsonObject merged = JsonNode.Parse(answer).AsObject();
+			foreach(var pair in JsonNode.Parse(File.ReadAllText(file)).AsObject())
+			{
+				merged[pair.Key] = pair.Value == null ? null : pair.Value.DeepClone();
+			}
+			return merged.ToJsonString();
 		}
 
 		private static string GetString(JsonElement root, string key)

@@ -1,5 +1,6 @@
 // Stand-in for the native plugins (remarketing and ad tracking reports, the store's review
-// dialog): no device and no outside service here, so each call does nothing.
+// dialog): no device and no outside service here, so each call does nothing; the review dialog
+// only counts how often it was asked for.
 public static class VLRemarketingPlugin
 {
 	public static void ReportReadPrologue() { }
@@ -16,6 +17,7 @@ public static class VLDialog
 {
 	public static class StoreReview
 	{
-		public static void Show(string gameObjectName, string callbackMethod) { }
+		public static int ShowCount { get; private set; }
+		public static void Show(string gameObjectName, string callbackMethod) { ShowCount++; }
 	}
 }
