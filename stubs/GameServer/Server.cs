@@ -147,7 +147,7 @@ namespace GameServer
 					answer = next != null
 						? "{\"next_gstory_type_id\":" + JsonSerializer.Serialize(type) + ",\"next_scenario_id\":" + JsonSerializer.Serialize(next) + "}"
 						: "{\"clear_flag\":\"1\"}";
-					answer = WithPlayCheckFile(answer, Path.Combine(_ContentDir, site.TrimStart('/'), "dl/gstory", type ?? "", "script", GetString(root, "scenario_id") ?? "", "play_check.json"));
+					answer = WithPlayCheckFile(answer, Path.Combine(ScriptDir(site, type ?? ""), GetString(root, "scenario_id") ?? "", "play_check.json"));
 					break;
 				case "appli_get_follow_scenario.cgi":
 					answer = next != null ? "{\"following_next_scenario_id\":{\"1\":" + JsonSerializer.Serialize(next) + "}}" : "{}";
@@ -175,12 +175,18 @@ namespace GameServer
 			int number;
 			if(string.IsNullOrEmpty(type) || !int.TryParse(id, out number)){ return null; }
 			string next = (number + 1).ToString();
-			string script = Path.Combine(_ContentDir, site.TrimStart('/'), "dl/gstory", type, "script");
+			string script = ScriptDir(site, type);
 			if(File.Exists(Path.Combine(script, next, "script.json")) || File.Exists(Path.Combine(script, next + ".bytes")))
 			{
 				return next;
 			}
 			return null;
+		}
+
+		// The folder of the site's chapters of a story type.
+		private string ScriptDir(string site, string type)
+		{
+			return Path.Combine(_ContentDir, site.TrimStart('/'), "dl/gstory", type, "script");
 		}
 
 		/// <summary>
