@@ -256,8 +256,7 @@ public class GameSceneTests : IDisposable
 		// store review, once.
 		_Stage.Write("dl/gstory/1/script/1/play_check.json", "{\"popup_dialog_type\":\"1\"}");
 		string screen = PlayChapter1();
-		Assert.Contains("appli_read_more.cgi?dlap_uid=u1", screen);
-		Assert.Contains("(popup)", screen);
+		Assert.Contains("appli_read_more.cgi?dlap_uid=u1&gstory_type_id=1&next_gstory_type_id=1&next_scenario_id=2&popup_dialog_type=1 (popup)", screen);
 		Assert.DoesNotContain("text:", screen);
 		Assert.Contains("text: Last", _Host.Do("close"));
 		Assert.Contains("store review: asked", _Host.Do("tap"));
