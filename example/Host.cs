@@ -268,9 +268,7 @@ public class Host
 
 	private static bool IsVoicePlaying()
 	{
-		GameObject voice = GameObject.Find("voiceObject");
-		AudioSource source = voice == null ? null : voice.GetComponent<AudioSource>();
-		return source != null && source.isPlaying;
+		return Sound("voiceObject", "voice") != null;
 	}
 
 	private static string Describe()

@@ -139,15 +139,16 @@ namespace GameServer
 			{
 				JsonElement root = posted.RootElement;
 				string type = GetString(root, "gstory_type_id");
-				string next = NextScenario(site, type, GetString(root, "scenario_id"));
+				string scenario = GetString(root, "scenario_id");
+				string next = NextScenario(site, type, scenario);
 				switch(cgi)
 				{
 				case "appli_user_play_check.cgi":
-					note = " type=" + type + " scenario=" + GetString(root, "scenario_id") + " choice_answer=" + GetRaw(root, "choice_answer");
+					note = " type=" + type + " scenario=" + scenario + " choice_answer=" + GetRaw(root, "choice_answer");
 					answer = next != null
 						? "{\"next_gstory_type_id\":" + JsonSerializer.Serialize(type) + ",\"next_scenario_id\":" + JsonSerializer.Serialize(next) + "}"
 						: "{\"clear_flag\":\"1\"}";
-					answer = WithPlayCheckFile(answer, Path.Combine(ScriptDir(site, type ?? ""), GetString(root, "scenario_id") ?? "", "play_check.json"));
+					answer = WithPlayCheckFile(answer, Path.Combine(ScriptDir(site, type ?? ""), scenario ?? "", "play_check.json"));
 					break;
 				case "appli_get_follow_scenario.cgi":
 					answer = next != null ? "{\"following_next_scenario_id\":{\"1\":" + JsonSerializer.Serialize(next) + "}}" : "{}";
