@@ -129,6 +129,18 @@ public class DownloadTests : IDisposable
 		Assert.True(SpinWait.SpinUntil(() => download.Status != StoryDownload.DownloadStatus.DoingPreload, 5000));
 		Assert.Equal(StoryDownload.DownloadStatus.None, download.Status);
 		Assert.True(download.IsCurrentReady("2"));
+
+		// A preload that can't save chapter 3 leaves alone the status of a download started
+		// during its pause.
+		AddStory("1", "3");
+		Directory.CreateDirectory(Path.Combine(_Cache, "3.bytes"));
+		ManualResetEventSlim loaded = new ManualResetEventSlim();
+		download.OnDownloadedCurrentStory += config => loaded.Set();
+		download.PreDownloadStories("1", "2");
+		Thread.Sleep(500);
+		download.DownloadCurrentStory("1", "1");
+		Assert.True(loaded.Wait(5000));
+		Assert.False(SpinWait.SpinUntil(() => download.Status != StoryDownload.DownloadStatus.None, 2000));
 	}
 
 	[Fact]

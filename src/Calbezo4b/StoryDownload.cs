@@ -226,11 +226,12 @@ namespace Calbezo4b
 					retry--;
 				}
 
-				// Preload failures only set Status and never raise OnError.
+				// Preload failures only set Status and never raise OnError, and leave the status of a
+				// current or next request started meanwhile.
 				if(followInfo == null)
 				{
 					_Log.Error = "PreDownloadStories(): No follow scenarios";
-					Status = DownloadStatus.Error;
+					if(Status == DownloadStatus.DoingPreload){ Status = DownloadStatus.Error; }
 					return;
 				}
 
@@ -267,6 +268,7 @@ namespace Calbezo4b
 				}
 
 				//後処理
+				if(Status != DownloadStatus.DoingPreload){ return; }
 				if(urls.Count == 0)
 				{
 					Status = DownloadStatus.None;
