@@ -1115,7 +1115,7 @@ public class StoryHandler : AbstractVLSceneController
 		VLPurchasePrefs.ItemId = _Config.ItemId;
 		if (_Config.IsSecretAlert == GameConfig.Tribool.TRUE)
 		{
-			VLScriptPrefs.SecretAlertGStoryTypeId = _Config.GstoryTypeId;
+			VLScriptPrefs.SecretAlertGStoryTypeId = string.IsNullOrEmpty(_Config.SecretAlertGstoryTypeId) ? _Config.GstoryTypeId : _Config.SecretAlertGstoryTypeId;
 		}
 		// When the server has supplied a next chapter type, the select screen receives that type;
 		// otherwise it receives the type just played.

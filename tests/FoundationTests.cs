@@ -71,6 +71,8 @@ public class FoundationTests
 
 		target.Merge(new GameConfig(true) { GstoryTypeId = "4", IsSecretAlert = GameConfig.Tribool.TRUE });
 		Assert.Equal("4", target.SecretAlertGstoryTypeId);
+		target.Merge(new GameConfig(true) { GstoryTypeId = "4", SecretAlertGstoryTypeId = "7", IsSecretAlert = GameConfig.Tribool.TRUE });
+		Assert.Equal("7", target.SecretAlertGstoryTypeId);
 
 		target.Merge(new GameConfig(false) { ScenarioId = "x", Score = 1 });
 		Assert.Equal("9", target.ScenarioId);

@@ -270,11 +270,12 @@ public class GameSceneTests : IDisposable
 		Assert.Contains("scene: moved to Home", screen);
 		Assert.DoesNotContain("store review", screen);
 
-		// an ending movie
-		_Stage.Write("dl/gstory/1/script/2/play_check.json", "{\"movie_file_name\":\"end.mp4\"}");
+		// an ending movie, and a secret alert for the story type the server names
+		_Stage.Write("dl/gstory/1/script/2/play_check.json", "{\"movie_file_name\":\"end.mp4\",\"secret_alert_flag\":\"1\",\"secret_alert_gstory_type_id\":\"5\"}");
 		Start("2", "home");
 		Assert.Contains("scene: moved to EndMovie", _Host.Do("tap"));
 		Assert.EndsWith("/astra/dl/gstory/1/movie/end.mp4", VLScriptPrefs.MovieFileName);
+		Assert.Equal("5", VLScriptPrefs.SecretAlertGStoryTypeId);
 
 		// the quality review of a site that has it, in the scene the clear loads, then the return view
 		_Stage.Site("VLHtkoiEn");

@@ -424,8 +424,8 @@ public struct GameConfig {
 			IsSecretAlert = c.IsSecretAlert;
 		}
 		if (c.IsSecretAlert == Tribool.TRUE) {
-			// This records the incoming GstoryTypeId as the story type that raised the alert.
-			SecretAlertGstoryTypeId = c.GstoryTypeId;
+			// The story type the incoming config names for the alert, else its GstoryTypeId.
+			SecretAlertGstoryTypeId = string.IsNullOrEmpty (c.SecretAlertGstoryTypeId) ? c.GstoryTypeId : c.SecretAlertGstoryTypeId;
 		}
 		if (c.IsEndTipsDisplay != Tribool.NONE) {
 			IsEndTipsDisplay = c.IsEndTipsDisplay;
