@@ -86,6 +86,14 @@ public class FirstCommitTests
 		Assert.Equal (new[] { "Go:2:2:5", "Stay:3:9:0" }, selector.Choices.Select (c => c.Text + ":" + c.NextTextNo + ":" + c.NextSheetNo + ":" + c.Point));
 		Assert.Equal (png, story.Resources ["絵.png"].Data);
 		Assert.Equal ("png", story.Resources ["絵.png"].Ext);
+
+		// Cleared, the loader reads a file without the resources of the one before.
+		var plain = Loader (charset);
+		plain.Load (TwoSheets ());
+		Assert.True (plain.Save (Path.Combine (dir, "c.vapl")));
+		second.Clear ();
+		second.SetVersion30 ();
+		Assert.Empty (second.Load (File.ReadAllBytes (Path.Combine (dir, "c.vapl"))).Resources);
 	}
 
 	[Fact]

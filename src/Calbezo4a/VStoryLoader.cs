@@ -190,6 +190,7 @@ namespace Calbezo4a
 				this.Xml.ClearNodes ();
 				this.Xml = null;
 			}
+			this.Resources = new Dictionary<string, VStory.Resource> ();
 		}
 
 		/// <summary>
