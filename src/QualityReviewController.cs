@@ -42,7 +42,7 @@ public class QualityReviewController : AbstractVLSceneController
         else
         {
             OpenWebViewTypeStoryPopup(VLCgi.ViewReadMore.UrlWithParams);
-            LoadingAnimation.SetActive(true);
+            LoadingAnimation.SetActive(false);
         }
 
         // Both close objects are looked up by name in OnStart and hidden after the view opens, so

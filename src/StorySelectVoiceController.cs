@@ -77,6 +77,7 @@ public class StorySelectVoiceController : AbstractVLSceneController
 			//音声が無い場合その場で遷移する.
 			Invoke( "MoveScenevoicePlay", 0f );
 		}
+		www.Dispose();
 	}
 
 	//ストーリー選択画面へ再度飛ばす

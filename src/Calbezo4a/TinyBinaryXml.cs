@@ -261,13 +261,10 @@ namespace Calbezo4a {
 							// Listにつめてオブジェクト化しよう
 							List<byte> buffer = new List<byte>();
 							// Collects the bytes up to the 0x00 terminator; the bounds check comes
-							// after each read, so a string that has no terminator stops at the end
+							// before each read, so a string that has no terminator stops at the end
 							// of the data.
-							while (data[index] != 0x00) {
+							while (index < data.Length && data[index] != 0x00) {
 								buffer.Add(data[index++]);
-								if (index >= data.Length) {
-									break;
-								}
 							}
 							// Listからbyteに格納するよ
 							if (_NodeStack.Count > 0 && _NodeStack.Peek() != null) {

@@ -219,10 +219,11 @@ namespace Calbezo4a
 			if (!File.Exists (path)) {
 				return null;
 			}
-			var fs = new FileStream (path, FileMode.Open);
-			byte[] bytes = new byte[fs.Length];
-			fs.Read (bytes, 0, (int)fs.Length);
-			fs.Close ();
+			byte[] bytes;
+			using (var fs = new FileStream (path, FileMode.Open)) {
+				bytes = new byte[fs.Length];
+				fs.Read (bytes, 0, (int)fs.Length);
+			}
 
 			var story = Load (bytes);
 			return (story);
@@ -312,7 +313,7 @@ namespace Calbezo4a
 					this.AppendChildElement (text, "text_text", string.Join ("[NEXT]", v.Lines) + "[NEXT]");
 				}
 			}
-			return (false);
+			return (true);
 		}
 
 		/// <summary>
@@ -333,6 +334,7 @@ namespace Calbezo4a
 		/// </summary>
 		public bool Save (string path)
 		{
+			ByteWriter writer = null;
 			try {
 				string pathDir = Path.GetDirectoryName (path);
 				if (!string.IsNullOrEmpty (pathDir)) {
@@ -340,12 +342,15 @@ namespace Calbezo4a
 				}
 
 				// FileMode.Create truncates an existing file.
-				var writer = new ByteWriter (this.Charset, new BinaryWriter (File.Open (path, FileMode.Create)));
+				writer = new ByteWriter (this.Charset, new BinaryWriter (File.Open (path, FileMode.Create)));
 				writer.WriteByte (0x01);
 				PackBinaryXml (writer);
 				PackResources (writer);
 				writer.Close ();
 			} catch (Exception ex) {
+				if (writer != null) {
+					writer.Close ();
+				}
 				_Log.Error = "Save(): " + ex.Message + "\n" + ex.StackTrace;
 				return(false);
 			}
@@ -429,7 +434,7 @@ namespace Calbezo4a
 					t.AccessoryImg1 = ParseString (text, "text_accessory_1");
 					t.AccessoryImg2 = ParseString (text, "text_accessory_2");
 					t.Voice = ParseString (text, "text_voice");
-					var str = ParseString (text, "text_text");
+					var str = ParseString (text, "text_text") ?? string.Empty;
 					// Raw newlines are dropped. Line breaks come only from "[NEXT]" and from
 					// placeholders the player replaces.
 					str = str.Replace ("\n", string.Empty);
