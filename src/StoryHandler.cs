@@ -258,7 +258,7 @@ public class StoryHandler : AbstractVLSceneController
 			}
 			else
 			{
-				OnError(this, GameError.Get(4004));
+				OnError(this, GameError.Get(GameError.CAN_NOT_WRITE));
 			}
 			Debuggable.Singleton().AssignForDebug(ref _Config);
 		}
@@ -1286,14 +1286,14 @@ public class StoryHandler : AbstractVLSceneController
 	{
 		var param = new Dictionary<string, object>();
 
-		param.Add("dlap_uid", VLUserPrefs.DlapUid);
-		param.Add("first_name", VLUserPrefs.FirstName);
-		param.Add("last_name", VLUserPrefs.LastName);
-		param.Add("gstory_type_id", VLScriptPrefs.GStoryTypeId);
-		param.Add("scenario_id", VLScriptPrefs.ScenarioId);
-		param.Add("branch_score", VLScriptPrefs.BranchScore);
-		param.Add("score", VLScriptPrefs.Score);
-		param.Add("return_view_name", VLScriptPrefs.ReturnViewName);
+		param.Add(GameConfig.DLAP_UID_PARAM, VLUserPrefs.DlapUid);
+		param.Add(GameConfig.FIRST_NAME_PARAM, VLUserPrefs.FirstName);
+		param.Add(GameConfig.LAST_NAME_PARAM, VLUserPrefs.LastName);
+		param.Add(GameConfig.GSTORY_TYPE_PARAM, VLScriptPrefs.GStoryTypeId);
+		param.Add(GameConfig.SCENARIO_PARAM, VLScriptPrefs.ScenarioId);
+		param.Add(GameConfig.BRANCH_PARAM, VLScriptPrefs.BranchScore);
+		param.Add(GameConfig.SCORE_PARAM, VLScriptPrefs.Score);
+		param.Add(GameConfig.RETURN_VIEW_PARAM, VLScriptPrefs.ReturnViewName);
 
 		return MiniJson.Serialize(param);
 	}
@@ -1312,11 +1312,11 @@ public class StoryHandler : AbstractVLSceneController
 		e.Set(global::VLCgiParams.dlap_uid.ToString(), VLUserPrefs.DlapUid);
 		e.Set(global::VLCgiParams.apl_ver.ToString(), VLUserPrefs.AplVer);
 		e.Set(global::VLCgiParams.os_ver.ToString(), VLUserPrefs.OSVer);
-		e.Set("stack_traces", new Dictionary<string, object>
+		e.Set(GameConfig.ERROR_REPORT_PARAM, new Dictionary<string, object>
 			{
 				{"message", msg}
 			});
-		e.RequestByPost(_Config.BaseUrl + "cgi-bin/appli/appli_errorreport_handler.cgi");
+		e.RequestByPost(_Config.BaseUrl + GameConfig.REPORT_ERROR_CGI);
 	}
 
 	private void JudgeReview()

@@ -358,7 +358,7 @@ namespace Calbezo4a {
                     foreach (XmlNode cd in node.ChildNodes) {
                         WriteBytes(cd, bytes);
                     }
-                    bytes.Add(0x01);
+                    bytes.Add((byte)GlobalToken.END);
                 }
             return true;
         }

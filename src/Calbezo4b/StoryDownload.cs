@@ -177,7 +177,7 @@ namespace Calbezo4b
 					Status = DownloadStatus.Error;
 					if(OnError != null)
 					{
-						GameError.Item error = GameError.Get(4002);
+						GameError.Item error = GameError.Get(GameError.DOWNLOAD_STORY);
 						RetryDownloadInfo info = new RetryDownloadInfo();
 						info.TypeId = type;
 						info.ScenarioId = id;
@@ -238,9 +238,9 @@ namespace Calbezo4b
 				Queue<string> urls = new Queue<string>();//ダウンロードするURLのリスト
 
 				//following_next_scenario_id
-				if(followInfo.ContainsKey("following_next_scenario_id"))
+				if(followInfo.ContainsKey(GameConfig.FOLLOWING_NEXT_SCENARIO_PARAM))
 				{
-					Dictionary<string, object> scens = followInfo["following_next_scenario_id"] as Dictionary<string, object>;
+					Dictionary<string, object> scens = followInfo[GameConfig.FOLLOWING_NEXT_SCENARIO_PARAM] as Dictionary<string, object>;
 					foreach(object obj in scens.Values)
 					{
 						string scenId = obj as string;
@@ -320,7 +320,7 @@ namespace Calbezo4b
 				Status = DownloadStatus.Error;
 				if(OnError != null)
 				{
-					GameError.Item error = GameError.Get(4001);
+					GameError.Item error = GameError.Get(GameError.USER_PLAY_CHECK);
 					error.OnRetry += RetryCheckNextStory;
 					RetryFollowInfo info = new RetryFollowInfo();
 					info.TypeId = type;
@@ -365,7 +365,7 @@ namespace Calbezo4b
 		/// Plain concatenation, so SrcBaseUrl must end with a slash. For example, type "a" and id
 		/// "b" give SrcBaseUrl + "dl/gstory/a/script/b.bytes?dlap_uid=" + DlapUid.
 		/// </summary>
-		private string GetStoryUrl(string type, string id){ return (_Config.SrcBaseUrl + string.Format("dl/gstory/{0}/script/{1}.bytes", type, id)) + "?dlap_uid=" + _Config.DlapUid; }
+		private string GetStoryUrl(string type, string id){ return (_Config.SrcBaseUrl + string.Format(GameConfig.STORY_CGI, type, id)) + "?dlap_uid=" + _Config.DlapUid; }
 
 		#endregion cache
 
@@ -376,14 +376,14 @@ namespace Calbezo4b
 			if(string.IsNullOrEmpty(type) || string.IsNullOrEmpty(id)){ return null; }
 
 			ApiClient client= ApiClient.Factory();
-			client.Set("dlap_uid", _Config.DlapUid);
-			client.Set("gstory_type_id", type);
-			client.Set("scenario_id", id);
+			client.Set(GameConfig.DLAP_UID_PARAM, _Config.DlapUid);
+			client.Set(GameConfig.GSTORY_TYPE_PARAM, type);
+			client.Set(GameConfig.SCENARIO_PARAM, id);
 			if(choices != null && choices.Count > 0)
 			{
-				client.Set("choice_answer", choices);
+				client.Set(GameConfig.CHOICE_PARAM, choices);
 			}
-			return client.RequestByPost(_Config.BaseUrl + "cgi-bin/appli/appli_user_play_check.cgi" + "?dlap_uid=" + _Config.DlapUid);
+			return client.RequestByPost(_Config.BaseUrl + GameConfig.PLAY_CHECK_CGI + "?dlap_uid=" + _Config.DlapUid);
 		}
 
 		public Dictionary<string, object> GetFollowScenario(string type, string id)
@@ -391,10 +391,10 @@ namespace Calbezo4b
 			if(string.IsNullOrEmpty(type) || string.IsNullOrEmpty(id)){ return null; }
 
 			ApiClient client= ApiClient.Factory();
-			client.Set("dlap_uid", _Config.DlapUid);
-			client.Set("gstory_type_id", type);
-			client.Set("scenario_id", id);
-			return client.RequestByPost(_Config.BaseUrl + "cgi-bin/appli/appli_get_follow_scenario.cgi" + "?dlap_uid=" + _Config.DlapUid);
+			client.Set(GameConfig.DLAP_UID_PARAM, _Config.DlapUid);
+			client.Set(GameConfig.GSTORY_TYPE_PARAM, type);
+			client.Set(GameConfig.SCENARIO_PARAM, id);
+			return client.RequestByPost(_Config.BaseUrl + GameConfig.FOLLOW_SCENARIO_CGI + "?dlap_uid=" + _Config.DlapUid);
 		}
 
 		#endregion private methods for scenario
