@@ -16,32 +16,32 @@ public class CameraMask : MonoBehaviour {
 
 
 	void  Start  (){
-		Sprite mySprte = Sprite.Create (_maskTexture, new Rect (0,0,16,16), new Vector2 (0,0));
-		Sprite mySprte1 = Sprite.Create (_maskTexture1, new Rect (0,0,800,200), new Vector2 (0,0));
-		Sprite mySprte2 = Sprite.Create (_maskTexture2, new Rect (0,0,200,800), new Vector2 (0,0));
+		Sprite maskSprite = Sprite.Create (_maskTexture, new Rect (0,0,16,16), new Vector2 (0,0));
+		Sprite horizontalSprite = Sprite.Create (_maskTexture1, new Rect (0,0,800,200), new Vector2 (0,0));
+		Sprite verticalSprite = Sprite.Create (_maskTexture2, new Rect (0,0,200,800), new Vector2 (0,0));
 
-		GameObject newObj0 = new GameObject ();
-		GameObject newObj1 = new GameObject ();
-		GameObject newObj2 = new GameObject ();
-		GameObject newObj3 = new GameObject ();
+		GameObject maskTop = new GameObject ();
+		GameObject maskBottom = new GameObject ();
+		GameObject maskLeft = new GameObject ();
+		GameObject maskRight = new GameObject ();
 		
-		newObj0.AddComponent<UI2DSprite> ().sprite2D = mySprte1;
-		newObj1.AddComponent<UI2DSprite> ().sprite2D = mySprte1;
-		newObj2.AddComponent<UI2DSprite> ().sprite2D = mySprte2;
-		newObj3.AddComponent<UI2DSprite> ().sprite2D = mySprte2;
+		maskTop.AddComponent<UI2DSprite> ().sprite2D = horizontalSprite;
+		maskBottom.AddComponent<UI2DSprite> ().sprite2D = horizontalSprite;
+		maskLeft.AddComponent<UI2DSprite> ().sprite2D = verticalSprite;
+		maskRight.AddComponent<UI2DSprite> ().sprite2D = verticalSprite;
 		
 
 		// Each pivot faces the design area, so the sprite grows outward from its edge. For
 		// example, the top strip's bottom edge sits on y = h/2 and the strip extends upward.
-		newObj0.GetComponent<UIWidget> ().pivot = UIWidget.Pivot.Bottom;
-		newObj1.GetComponent<UIWidget> ().pivot = UIWidget.Pivot.Top;
-		newObj2.GetComponent<UIWidget> ().pivot = UIWidget.Pivot.Right;
-		newObj3.GetComponent<UIWidget> ().pivot = UIWidget.Pivot.Left;
+		maskTop.GetComponent<UIWidget> ().pivot = UIWidget.Pivot.Bottom;
+		maskBottom.GetComponent<UIWidget> ().pivot = UIWidget.Pivot.Top;
+		maskLeft.GetComponent<UIWidget> ().pivot = UIWidget.Pivot.Right;
+		maskRight.GetComponent<UIWidget> ().pivot = UIWidget.Pivot.Left;
 
-		newObj0.transform.parent = _UIRoot.transform;
-		newObj1.transform.parent = _UIRoot.transform;
-		newObj2.transform.parent = _UIRoot.transform;
-		newObj3.transform.parent = _UIRoot.transform;
+		maskTop.transform.parent = _UIRoot.transform;
+		maskBottom.transform.parent = _UIRoot.transform;
+		maskLeft.transform.parent = _UIRoot.transform;
+		maskRight.transform.parent = _UIRoot.transform;
 
 		// Half of manualWidth and manualHeight give the edge positions. A 1280x720 area puts the
 		// strips at x = ±640 and y = ±360.
@@ -49,20 +49,20 @@ public class CameraMask : MonoBehaviour {
 		float h = _UIRoot.GetComponent<UIRootScale> ().manualHeight;
 		// Negative local z places the masks in front of other content at z = 0.
 		float fz = - 10;
-		newObj0.transform.localPosition = new Vector3 (0, h / 2, fz);
-		newObj1.transform.localPosition = new Vector3 (0, -1 * h / 2, fz);
-		newObj2.transform.localPosition = new Vector3 (-1 * w / 2, 0, fz);
-		newObj3.transform.localPosition = new Vector3 (w / 2, 0, fz);
+		maskTop.transform.localPosition = new Vector3 (0, h / 2, fz);
+		maskBottom.transform.localPosition = new Vector3 (0, -1 * h / 2, fz);
+		maskLeft.transform.localPosition = new Vector3 (-1 * w / 2, 0, fz);
+		maskRight.transform.localPosition = new Vector3 (w / 2, 0, fz);
 
 		
-		newObj0.transform.localScale = new Vector3 (800, 200, 0);
-		newObj1.transform.localScale = new Vector3 (800, 200, 0);
-		newObj2.transform.localScale = new Vector3 (200, 800, 0);
-		newObj3.transform.localScale = new Vector3 (200, 800, 0);
+		maskTop.transform.localScale = new Vector3 (800, 200, 0);
+		maskBottom.transform.localScale = new Vector3 (800, 200, 0);
+		maskLeft.transform.localScale = new Vector3 (200, 800, 0);
+		maskRight.transform.localScale = new Vector3 (200, 800, 0);
 
-		newObj0.name = "MaskTop";
-		newObj1.name = "MaskBottom";
-		newObj2.name = "MaskLeft";
-		newObj3.name = "MaskRight";
+		maskTop.name = "MaskTop";
+		maskBottom.name = "MaskBottom";
+		maskLeft.name = "MaskLeft";
+		maskRight.name = "MaskRight";
 	}
 }

@@ -13,7 +13,7 @@ public abstract class BaseParticleEffect : MonoBehaviour
 	/// Returns false and leaves current state untouched when the type does not match; a null
 	/// texture or null data turns both layers off first.
 	/// </summary>
-	public abstract bool On(Texture t, ActParticles drop);
+	public abstract bool On(Texture t, ActParticles act);
 
 	/// <summary>
 	/// Points both layers at the same system, so later setters then affect one object twice.
@@ -65,17 +65,17 @@ class DropEffect : BaseParticleEffect
 		Off();
 	}
 
-	public override bool On(Texture t, ActParticles drop)
+	public override bool On(Texture t, ActParticles act)
 	{
 		// Null input means stop the effect, not ignore it.
-		if (t == null || drop == null) { Off(); return false; }
-		if (drop.Type != ParticleType.DROP) { return false; }
+		if (t == null || act == null) { Off(); return false; }
+		if (act.Type != ParticleType.DROP) { return false; }
 		ParticleTexture = t;
-		Speed = drop.Speed;
-		Volume = drop.Volume;
-		Size = drop.Size;
+		Speed = act.Speed;
+		Volume = act.Volume;
+		Size = act.Size;
 		// Exactly one layer is shown: FRONT uses the front layer, anything else the back.
-		if (drop.Far == TinyFarType.FRONT) {
+		if (act.Far == TinyFarType.FRONT) {
 			FrontObject.gameObject.SetActive(true);
 			BackObject.gameObject.SetActive(false);
 		} else {

@@ -22,17 +22,17 @@ class FireEffect : BaseParticleEffect
 		Off();
 	}
 
-	public override bool On(Texture t, ActParticles drop)
+	public override bool On(Texture t, ActParticles act)
 	{
 		// Null input turns the effect off; a non-FIRE type returns false without changing state.
-		if (t == null || drop == null) { Off(); return false; }
-		if (drop.Type != ParticleType.FIRE) { return false; }
+		if (t == null || act == null) { Off(); return false; }
+		if (act.Type != ParticleType.FIRE) { return false; }
 		ParticleTexture = t;
-		Speed = drop.Speed;
-		Volume = drop.Volume;
-		Size = drop.Size;
+		Speed = act.Speed;
+		Volume = act.Volume;
+		Size = act.Size;
 		// Any value other than FRONT shows the back layer.
-		if (drop.Far == TinyFarType.FRONT) {
+		if (act.Far == TinyFarType.FRONT) {
 			FrontObject.gameObject.SetActive(true);
 			BackObject.gameObject.SetActive(false);
 		} else {

@@ -89,9 +89,9 @@ public class GuiConfig : MonoBehaviour
 		
 		// The text area is 1.1 times the background height wide and a quarter of it tall, anchored
 		// to the background bottom; at height 720 that is 792x180.
-		int height2 = (int)(BackgroundRect.height * 1.1f);
-		int height3 = (int)(BackgroundRect.height * 0.25f);
-		TextAreaRect = new Rect( (Screen.width-height2)/2, BackgroundRect.yMax - height3, height2, height3 );
+		int textWidth = (int)(BackgroundRect.height * 1.1f);
+		int textHeight = (int)(BackgroundRect.height * 0.25f);
+		TextAreaRect = new Rect( (Screen.width-textWidth)/2, BackgroundRect.yMax - textHeight, textWidth, textHeight );
 		TextMaskRect = new Rect( 0, TextAreaRect.y, Screen.width, TextAreaRect.height );
 		
 		// Fonts follow background height: at 720 they come out 50, 36 and 28.

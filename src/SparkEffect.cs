@@ -26,25 +26,25 @@ class SparkEffect : BaseParticleEffect
 		Singleton();
 		Off();
 	}
-	public override bool On(Texture t, ActParticles drop)
+	public override bool On(Texture t, ActParticles act)
 	{
 		if (t == null
-		 || drop == null)
+		 || act == null)
 		{
 			// A missing texture or unit turns sparks off, but a unit of another type leaves it
 			// running and just returns false.
 			Off();
 			return false;
 		}
-		if (drop.Type != ParticleType.SPARK)
+		if (act.Type != ParticleType.SPARK)
 		{
 			return false;
 		}
 		ParticleTexture = t;
-		Speed = drop.Speed;
-		Volume = drop.Volume;
-		Size = drop.Size;
-		if (drop.Far == TinyFarType.FRONT)
+		Speed = act.Speed;
+		Volume = act.Volume;
+		Size = act.Size;
+		if (act.Far == TinyFarType.FRONT)
 		{
 			FrontObject.gameObject.SetActive(true);
 			BackObject.gameObject.SetActive(false);

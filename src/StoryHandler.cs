@@ -63,14 +63,14 @@ public class StoryHandler : AbstractVLSceneController
 	public GameObject NoticeObj;
 	public string debuglog;
 	public GameObject[] ImageObjectTable;
-	private bool PlayEndDialopFlag;
+	private bool PlayEndDialogFlag;
 	private bool _IsFinished;
 	private bool _IsPlayEndPopUp;
 
 
 	////////////////////////////////////////////////////////////////////////////////////////////////////
 	//
-	// Metohds : Base
+	// Methods : Base
 	//
 	////////////////////////////////////////////////////////////////////////////////////////////////////
 	public StoryHandler()
@@ -167,7 +167,7 @@ public class StoryHandler : AbstractVLSceneController
 		
 		DebugDialog.Singleton(); // Generate Instance
 
-		this.PlayEndDialopFlag = false;
+		this.PlayEndDialogFlag = false;
 
 		StartCoroutine(SlowLoad());
 	}
@@ -175,7 +175,7 @@ public class StoryHandler : AbstractVLSceneController
 	{
 		String json = null;
 		
-		json = LoadUserAndStriptJson();
+		json = LoadUserAndScriptJson();
 		
 		// Loads automatically only when no config exists yet, or when in debug mode, where a
 		// config built from saved prefs may be loaded again.
@@ -501,13 +501,13 @@ public class StoryHandler : AbstractVLSceneController
 					this.PopupDialogOfScenario();
 				}
 				// Finishing is held back while the end-of-play popup is open; it runs on a later
-				// frame, once WebViewClosing has cleared PlayEndDialopFlag.
-				if (_Config.IsGoingToFinish() && PlayEndDialopFlag == false)
+				// frame, once WebViewClosing has cleared PlayEndDialogFlag.
+				if (_Config.IsGoingToFinish() && PlayEndDialogFlag == false)
 				{
 					this.Finish();
 					return;
 				}
-				if(PlayEndDialopFlag == false)
+				if(PlayEndDialogFlag == false)
 				{
 					this.TryStartStory();
 					return;
@@ -691,8 +691,8 @@ public class StoryHandler : AbstractVLSceneController
 		BlindEffect.TypeCode blind = BlindEffect.TypeCode.NONE;
 		bool flash = false;
 		bool noise = false;
-		bool twrl = false;
-		bool seia = false;
+		bool twirl = false;
+		bool sepia = false;
 		bool gray = false;
 		
 		bool device_effect = false;
@@ -736,11 +736,11 @@ public class StoryHandler : AbstractVLSceneController
 				}
 				if (act.Image == ImageEffectType.TWIRL)
 				{
-					twrl = true;
+					twirl = true;
 				}
 				if (act.Image == ImageEffectType.SEPIA)
 				{
-					seia = true;
+					sepia = true;
 				}
 				if (act.Image == ImageEffectType.GRAY)
 				{
@@ -780,7 +780,7 @@ public class StoryHandler : AbstractVLSceneController
 		{
 			NoiseEffectInstance.Singleton().Off();
 		}
-		if (twrl)
+		if (twirl)
 		{
 			TwirlEffectInstance.Singleton().On();
 		}
@@ -788,7 +788,7 @@ public class StoryHandler : AbstractVLSceneController
 		{
 			TwirlEffectInstance.Singleton().Off();
 		}
-		if (seia)
+		if (sepia)
 		{
 			SepiaEffectInstance.Singleton().On();
 		}
@@ -1206,9 +1206,9 @@ public class StoryHandler : AbstractVLSceneController
 			PopupDialogOfScenario();
 		}
 		
-		// PopupDialogOfScenario sets PlayEndDialopFlag, and only WebViewClosing clears it, so
+		// PopupDialogOfScenario sets PlayEndDialogFlag, and only WebViewClosing clears it, so
 		// leaving the scene waits here until the popup's webview has closed.
-		while (PlayEndDialopFlag)
+		while (PlayEndDialogFlag)
 		{
 			yield return 0;
 		}
@@ -1282,7 +1282,7 @@ public class StoryHandler : AbstractVLSceneController
 	}
 
 	// HomeControllerのJson作成の仕様に合わせます
-	private string LoadUserAndStriptJson()
+	private string LoadUserAndScriptJson()
 	{
 		var param = new Dictionary<string, object>();
 
@@ -1413,9 +1413,9 @@ public class StoryHandler : AbstractVLSceneController
 
 		_IsPlayEndPopUp = true;
 
-		// While PlayEndDialopFlag is true, OnUpdate neither calls Finish nor TryStartStory, so the
+		// While PlayEndDialogFlag is true, OnUpdate neither calls Finish nor TryStartStory, so the
 		// next chapter cannot start behind the popup.
-		PlayEndDialopFlag = true;		//スタートのトリガーOFF
+		PlayEndDialogFlag = true;		//スタートのトリガーOFF
 		_LoadingDialog.Hide();
 
 		VLScriptPrefs.PopupDialogType = _Config.IsPopupDialogType;
@@ -1441,7 +1441,7 @@ public class StoryHandler : AbstractVLSceneController
 		yield return new WaitForSeconds(1);
 		// Clearing IsPopupDialogType here keeps OnUpdate from seeing popup type "1" again and
 		// reopening the same popup after the webview closes.
-		PlayEndDialopFlag = false;		//スタートのトリガーON
+		PlayEndDialogFlag = false;		//スタートのトリガーON
 		_Config.IsPopupDialogType = null;
 		_IsPlayEndPopUp = false;
 	}

@@ -240,13 +240,13 @@ namespace Calbezo4a {
 			Version = string.Format("1.{0}", data[0]);			
 			
 			// Attributeは今のところなにもしない
-			int attrbutesCount = data[3];
-			for (int i = 0 ; i < attrbutesCount ; i++) {
+			int attributesCount = data[3];
+			for (int i = 0 ; i < attributesCount ; i++) {
 			}
 			
 			// The body starts after the 5-byte header plus the attribute bytes; with 0 attributes
 			// the first token is at index 5.
-			for (int index = 5 + attrbutesCount ; index < data.Length ; index++) {
+			for (int index = 5 + attributesCount ; index < data.Length ; index++) {
 				byte t = data[index];
 				if (_GlobalTokens.ContainsKey(t)) {
 					GlobalToken tk = (GlobalToken)t;

@@ -163,14 +163,14 @@ namespace Calbezo4a
 		{
 			// "[31]" is replaced before the numbered names. For example, with names ["Aoi","Ren"],
 			// "[1]Hi" becomes "Ren\nHi".
-			var z = new StringBuilder (input);
-			z.Replace ("[31]", "\n");
+			var builder = new StringBuilder (input);
+			builder.Replace ("[31]", "\n");
 			for (var i = 0; i < this._Story.ViewNames.Count; ++i) {
-				z.Replace ("[" + i + "]", _Story.ViewNames [i] + "\n");
+				builder.Replace ("[" + i + "]", _Story.ViewNames [i] + "\n");
 			}
-			z.Replace ("[USER_FIRST_NAME]", this._Config.UserFirstName);
-			z.Replace ("[USER_LAST_NAME]", this._Config.UserLastName);
-			return (z.ToString ());
+			builder.Replace ("[USER_FIRST_NAME]", this._Config.UserFirstName);
+			builder.Replace ("[USER_LAST_NAME]", this._Config.UserLastName);
+			return (builder.ToString ());
 		}
 
 		private void TearDown (PlayerStatus s)

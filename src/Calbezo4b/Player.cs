@@ -244,10 +244,10 @@ namespace Calbezo4b {
 		}
 
 		private string ReplaceViewNames (string input) {
-			StringBuilder z = new StringBuilder(input);
-			z.Replace("[USER_FIRST_NAME]", _Config.UserFirstName);
-			z.Replace("[USER_LAST_NAME]", _Config.UserLastName);
-			return z.ToString();
+			StringBuilder builder = new StringBuilder(input);
+			builder.Replace("[USER_FIRST_NAME]", _Config.UserFirstName);
+			builder.Replace("[USER_LAST_NAME]", _Config.UserLastName);
+			return builder.ToString();
 		}
 	}
 }

@@ -470,7 +470,7 @@ public struct GameConfig {
 		d.Add (key, value == Tribool.TRUE ? "1" : "0");
 	}
 
-	private void AssingToDictionary (Dictionary<string, object> d, string key, int value) {
+	private void AssignToDictionary (Dictionary<string, object> d, string key, int value) {
 		if (value < 0) {
 			return;
 		}
