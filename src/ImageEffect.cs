@@ -208,7 +208,7 @@ class ImageEffect : MonoBehaviour
 	private void Update()
 	{
 		// Clamped so shake and move hold their final pose once _Step passes StepMax.
-		float rate = (float)_Step / (float)StepMax;
+		float rate = _Step / StepMax;
 		if (rate > 1.0f)
 			rate = 1.0f;
 		
@@ -231,7 +231,7 @@ class ImageEffect : MonoBehaviour
 		if (_Move != null)
 		{
 			// sin squared eases in and out, reaching the destination exactly at rate 1.
-			float degree = (float)Mathf.Sin(Mathf.PI * rate / 2.0f);
+			float degree = Mathf.Sin(Mathf.PI * rate / 2.0f);
 			Vector3 delta = (_DestinationPosition - _OriginPosition) * degree * degree;
 			MoveDelta(delta.x, delta.y);
 			_Step += DeltaStep();
@@ -249,7 +249,7 @@ class ImageEffect : MonoBehaviour
 			{
 				float d = r - c;
 				float w = 2.0f;
-				float alpha = (float)Mathf.Exp(-d * d / (w * w));
+				float alpha = Mathf.Exp(-d * d / (w * w));
 				a -= alpha;
 			}
 			if (a > 1.0f)

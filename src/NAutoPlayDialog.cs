@@ -69,7 +69,7 @@ internal class NAutoPlayDialog : MonoBehaviour{
 		_Option.ChangeNextAuto();
 		story.OnReceiveMessage( this, _Option );
 		SelectSpeedImage();
-		VLLogUtil.Log(new object[]{_Option.CurrentSpeed});
+		VLLogUtil.Log(_Option.CurrentSpeed);
 	}
 	
 	private void SelectSpeedImage(){

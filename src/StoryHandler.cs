@@ -173,9 +173,7 @@ public class StoryHandler : AbstractVLSceneController
 	}
 	private IEnumerator SlowLoad()
 	{
-		String json = null;
-		
-		json = LoadUserAndScriptJson();
+		String json = LoadUserAndScriptJson();
 		
 		// Loads automatically only when no config exists yet, or when in debug mode, where a
 		// config built from saved prefs may be loaded again.

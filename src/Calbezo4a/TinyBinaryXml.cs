@@ -285,7 +285,7 @@ namespace Calbezo4a {
 				}else if (_LocalTokens.ContainsKey(t)) {
 					// Every local tag opens a new element that stays current until a matching END
 					// pops it.
-					string tag = (string)_LocalTokens[t];
+					string tag = _LocalTokens[t];
 					XmlElement e = this.CreateElement(tag);
 					if (_NodeStack.Count == 0) {
 						// なにも積んでないなら、処理は簡単で楽ができちゃう

@@ -225,8 +225,7 @@ namespace Calbezo4a
 				fs.Read (bytes, 0, (int)fs.Length);
 			}
 
-			var story = Load (bytes);
-			return (story);
+			return Load (bytes);
 		}
 
 		/// <summary>
@@ -515,8 +514,8 @@ namespace Calbezo4a
 			var list = new List<string> ();
 			try {
 				var nodes = node.SelectNodes (xpath);
-				foreach (var n in nodes) {
-					list.Add (((XmlNode) n).InnerText);
+				foreach (XmlNode n in nodes) {
+					list.Add (n.InnerText);
 				}
 			} catch {
 				return(list);

@@ -262,7 +262,7 @@ namespace Calbezo4a
 		{
 			var str = string.Join("\n", lines);
 			var list = str.Split(new char[]{ '\r', '\n'}, StringSplitOptions.RemoveEmptyEntries);
-			return(list.ToArray());
+			return(list);
 		}
 
 	}

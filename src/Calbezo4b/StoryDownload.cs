@@ -110,7 +110,7 @@ namespace Calbezo4b
 			return null;
 		}
 
-		public VStory4 LoadCurrentStory(byte[] bytes){ Loader loader = new Loader(); VStory4 script = loader.TryLoad(bytes); return script; }
+		public VStory4 LoadCurrentStory(byte[] bytes){ return new Loader().TryLoad(bytes); }
 
 		public VStory4 LoadCurrentStory(string type, string id)
 		{
