@@ -35,14 +35,14 @@ public static class Program
 			options[args[i].Substring(2)] = args[i + 1];
 		}
 		string scene = args.Length % 2 == 1 && options.Count == args.Length / 2 ? args[0] : null;
-		if (scene == "Game" && options.ContainsKey("dlap_uid") && options.ContainsKey("type") && options.ContainsKey("scenario"))
+		if (scene == VLScene.Game.Name && options.ContainsKey("dlap_uid") && options.ContainsKey("type") && options.ContainsKey("scenario"))
 		{
 			string returnView, campaign;
 			VLScriptPrefs.CampaignStoryFlag = options.TryGetValue("campaign_story", out campaign) && campaign == "1";
 			Scenes.BuildGame(options["dlap_uid"], options["type"], options["scenario"],
 				options.TryGetValue("return_view", out returnView) ? returnView : "home");
 		}
-		else if (scene == "QualityReview" && options.Count == 0)
+		else if (scene == VLScene.QualityReview.Name && options.Count == 0)
 		{
 			Scenes.BuildQualityReview();
 		}

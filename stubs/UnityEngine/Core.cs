@@ -26,7 +26,6 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public override bool Equals(object o) { return ReferenceEquals(this, o); }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public static implicit operator bool(Object o) { return o != null; }
 
 		public static void Destroy(Object o)
 		{
@@ -87,7 +86,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return (Transform)Components[0]; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return _Active; } }
 		public bool activeInHierarchy
 		{
@@ -130,7 +128,6 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls the named method, public or not, on every script of this object.</summary>
-		public void SendMessage(string methodName) { SendMessage(methodName, null); }
 		public void SendMessage(string methodName, object value)
 		{
 			bool received = false;

@@ -112,7 +112,6 @@ namespace UnityEngine
 		public string url { get; private set; }
 		public byte[] bytes { get; private set; }
 		public string error { get; private set; }
-		public string text { get { return bytes == null ? null : System.Text.Encoding.UTF8.GetString(bytes); } }
 
 		public WWW(string url)
 		{
