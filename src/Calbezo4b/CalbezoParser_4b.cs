@@ -204,12 +204,12 @@ namespace Calbezo4b {
 		/// Depth-first and pre-order: each child is checked before its descendants, and the first
 		/// match is returned.
 		/// </summary>
-		public Unit Search <type>() {
+		public Unit Search <T>() {
 			foreach (Unit u in Units) {
-				if (u is type) {
+				if (u is T) {
 					return u;
 				}
-				Unit ret = u.Search<type>();
+				Unit ret = u.Search<T>();
 				if (ret != null) {
 					return ret;
 				}

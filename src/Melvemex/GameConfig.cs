@@ -513,9 +513,9 @@ public struct GameConfig {
 		}
 	}
 
-	private void AssignFromDictionary (Dictionary<string, object> d, string key, ref int value, int first) {
+	private void AssignFromDictionary (Dictionary<string, object> d, string key, ref int value, int defaultValue) {
 		// The default is assigned first, so a missing or empty key always yields the default.
-		value = first;
+		value = defaultValue;
 		if (d.ContainsKey (key) == false || d[key] == null || string.IsNullOrEmpty (d[key].ToString ()) == true) {
 			return;
 		}
