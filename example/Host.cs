@@ -136,8 +136,7 @@ public class Host
 		case "tap":
 			return Tap();
 		case "choose":
-			GameObject choice = GameObject.Find("Choice" + number);
-			if (choice == null)
+			if (!IsShown("Choice" + number))
 			{
 				return "no choice " + number + " on screen";
 			}
@@ -276,7 +275,7 @@ public class Host
 		List<string> lines = new List<string>();
 		Line(lines, "text", Label("TextBoard", "TextLabel"));
 		List<string> choices = new List<string>();
-		for (int i = 1; GameObject.Find("Choices") != null && i <= Scenes.CHOICE_BUTTONS; i++)
+		for (int i = 1; IsShown("Choices") && i <= Scenes.CHOICE_BUTTONS; i++)
 		{
 			string choice = Label("Choice" + i, "Choice" + i);
 			if (choice != null)
